@@ -192,7 +192,7 @@ namespace TelraNor.SSMS
         private void suggestionItem_Click(object sender, EventArgs e)
         {
             
-            string url = ("http://store.vendor.example/contact-us/product-enhancements-for-ssms-addin-scripting-tool-insert-to-t-sql.html?Demo=" + ProductID.AssemblyVersion);
+            string url = ("http://store.vendor.example/contact-us/product-enhancements-for-ssms-addin-scripting-tool-insert-to-t-sql.html?Demo=" + License.AssemblyVersion);
             try
             {
                 System.Diagnostics.Process.Start(url);
@@ -216,12 +216,12 @@ namespace TelraNor.SSMS
 
         private void regItem_Click(object sender, EventArgs e)
         {
-            (new TelraNor.SSMS.Licensing.frmRegister(ProductID.AssemblyTitle, false)).ShowDialog();
+            (new TelraNor.SSMS.Licensing.frmRegister(License.AssemblyTitle, false)).ShowDialog();
         }
 
         private void purItem_Click(object sender, EventArgs e)
         {
-            TelraNor.SSMS.Licensing.License.GoToPurchaseWebsite();
+            License.GoToPurchaseWebsite();
         }
 
         /// <summary>
@@ -233,7 +233,7 @@ namespace TelraNor.SSMS
             string connectionString = (Parent as INodeContext).Connection.ConnectionString;
             string tableName = (Parent as INodeContext).Context.ToString();
 
-            Scripts.InsertItem(sender, e, ProductID.AssemblyTitle, ScriptToGenerate.ToString(), tableName, connectionString);
+            Scripts.InsertItem(sender, e, License.AssemblyTitle, ScriptToGenerate.ToString(), tableName, connectionString);
 
         }
 
